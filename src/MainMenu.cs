@@ -48,13 +48,13 @@ public class MainMenu : MonoBehaviour
     #endregion Monobehaviour
 
     /// <summary>
-    /// CloseAll runs last and hides the menu too, so after Reset the menu itself ends up hidden.
+    /// CloseAll runs first, since it hides the menu too; Show then brings the menu back alone.
     /// </summary>
     public void Reset()
     {
+        CloseAll();
         Show();
         DisplayStars();
-        CloseAll();
     }
 
     public void StartGame()

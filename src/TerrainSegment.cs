@@ -119,9 +119,8 @@ public class TerrainSegment : MonoBehaviour
 	protected void CalculateWidthAndHeight()
 	{
 		Width = RightStitchPositionScaled.x - LeftStitchPositionScaled.x;
-		// Height adds the lowest point's y rather than subtracting it; for example highest 2 and
-		// lowest -1 gives 1.
-		Height = HigestPointScaled.y + LowestPointScaled.y;
+		// For example highest 2 and lowest -1 gives 3.
+		Height = HigestPointScaled.y - LowestPointScaled.y;
 	}
 
 	protected void FindLeftAndRightStitchPosition()

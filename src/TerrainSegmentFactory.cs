@@ -85,14 +85,14 @@ public class TerrainSegmentFactory : MonoBehaviour
 
 	public TerrainSegment GetRandomSgement()
 	{
+		CheckInitialized();
+
 		// An empty available list yields null, so callers must handle running out of segments.
 		if (_availableTerrainSegments.Count == 0)
 		{
 			Debug.LogError("No available terrain segments");
 			return null;
 		}
-
-		CheckInitialized();
 
 		//Get index to take
 		int index;

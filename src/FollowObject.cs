@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class FollowObject : MonoBehaviour
+{
+    public bool ShouldFollow;
+    public FollowingCamera FollowingCamera;
+}

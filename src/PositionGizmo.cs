@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PositionGizmo : MonoBehaviour
+{
+    public Color DrawColor;
+}

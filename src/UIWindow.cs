@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class UIWindow : MonoBehaviour
+{
+    public virtual void Show()
+    {
+        gameObject.SetActive(true);
+    }
+
+    public virtual void Hide()
+    {
+        gameObject.SetActive(false);
+    }
+}
