@@ -26,7 +26,7 @@ public static class Program
                 Run(scene, words);
                 Console.WriteLine(Status(scene));
             }
-            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException)
+            catch (Exception e) when (!(e is TargetInvocationException))
             {
                 Console.WriteLine("Unknown: " + line);
             }

@@ -33,6 +33,9 @@ public class DangerTests : GameTest
         Engine.Frames(100);
         Scene.MainMenu.StartGame();
         Assert.Equal(Globals.State.PLAYING, Globals.GameState);
+        Engine.Frames(5);
+        Object.Instantiate(Scene.GameController.AttackPrefabs[2].ObjectPrefab).transform.position = Ninja.transform.position + new Vector3(3, 1);
+        FramesUntil(() => !Ninja.Alive, 50);
     }
 
     [Fact]
@@ -74,6 +77,33 @@ public class DangerTests : GameTest
         Globals.GameState = Globals.State.MENU;
         Engine.Frame();
         Assert.Null(Find<Spawnable>());
+    }
+
+    [Fact]
+    public void AttacksSpawnClearOfGround()
+    {
+        FlatTerrainOnly();
+        Ninja.Invincible = true;
+        StartRun();
+        GameController controller = Scene.GameController;
+        List<PrefabStructure> prefabs = controller.AttackPrefabs;
+        controller.AttackInterval = Time.deltaTime;
+        Vector3 shootPosition = controller.ShootPosition.transform.position;
+        Box("Ground", shootPosition + new Vector3(-2, 0), 1, 1);
+        controller.AttackPrefabs = new List<PrefabStructure> { prefabs[0] };
+        Spawnable attack = null;
+        FramesUntil(() => (attack = Find<Spawnable>()) != null, 5);
+        Assert.True(attack.transform.position.y > shootPosition.y + 0.5f);
+
+        controller.AttackInterval = 1000;
+        Object.Destroy(attack.gameObject);
+        Engine.Frame();
+        Vector3 between = (Ninja.transform.position + controller.DropPosition.transform.position) / 2;
+        Box("Ground", between, 4, 0.5f);
+        controller.AttackPrefabs = new List<PrefabStructure> { prefabs[2] };
+        controller.AttackInterval = Time.deltaTime;
+        FramesUntil(() => (attack = Find<Spawnable>()) != null, 5);
+        Assert.InRange(attack.transform.position.y, Ninja.transform.position.y, between.y - 0.25f);
     }
 
     [Fact]
