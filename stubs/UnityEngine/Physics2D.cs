@@ -119,7 +119,7 @@ namespace UnityEngine
             return hits.OrderBy(h => h.distance).ToArray();
         }
 
-        internal static IEnumerable<Collider2D> Colliders() =>
+        static List<Collider2D> Colliders() =>
             Engine.Objects.Where(o => o.activeInHierarchy).SelectMany(o => o.GetComponents<Collider2D>()).Where(c => c.enabled).ToList();
 
         /// <summary>
@@ -129,7 +129,7 @@ namespace UnityEngine
         /// </summary>
         internal static void Step()
         {
-            List<Collider2D> colliders = Colliders().ToList();
+            List<Collider2D> colliders = Colliders();
             foreach (Rigidbody2D body in Engine.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Rigidbody2D>()).Where(b => b != null).ToList())
             {
                 if (body.isKinematic)
