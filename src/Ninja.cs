@@ -562,6 +562,7 @@ public class Ninja : FollowObject {
             CurrentState = NinjaState.Grounded;
             _sudoGroundedState = GroundedState.Flat;
             ShouldFollow = false;
+            Rigidbody.gravityScale = 1.0f;
             Globals.GameState = Globals.State.DYING;
         }
     }
@@ -598,8 +599,10 @@ public class Ninja : FollowObject {
 
     protected void CheckFloatingTime()
     {
-        if(_fingureDownLength >= MaxHoldTime)
+        // A hold past MaxHoldTime ends once, so landing while still holding starts no new float.
+        if(_fingureDown && _fingureDownLength >= MaxHoldTime)
         {
+            _fingureDown = false;
             SetNinjaToFalling();
         }
     }

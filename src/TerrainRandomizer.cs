@@ -70,9 +70,9 @@ public class TerrainRandomizer : MonoBehaviour
             }
         }
 
-        // When every roll hid its object, one random object is forced visible so the group never
-        // ends up empty.
-        if(!AtLeastOne)
+        // With ShowAtLeastOne set, when every roll hid its object, one random object is forced
+        // visible so the group never ends up empty.
+        if(ShowAtLeastOne && !AtLeastOne)
         {
             int forceShow = Random.Range(0, ShowHideTerrainObjects.Count);
             ShowHideTerrainObjects[forceShow].gameObject.SetActive(true);

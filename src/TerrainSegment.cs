@@ -129,8 +129,8 @@ public class TerrainSegment : MonoBehaviour
 		RightStitchPosition = new Vector3();
 		_pointsSet = false;
 
-		// The first child seeds both edges so the min and max comparisons start from a real
-		// position instead of the origin.
+		// The first child seeds both edges; the first ground child then sets them, as it does the
+		// extremes below, so a non-ground first child outside the ground pieces is not kept.
 		if (transform.childCount > 0)
 		{
 			LeftStitchPosition = transform.GetChild(0).transform.localPosition;
@@ -154,13 +154,13 @@ public class TerrainSegment : MonoBehaviour
                 Vector3 highestPoint = new Vector3(0, t.localPosition.y + HalfY);
                 Vector3 lowestPoint = new Vector3(0, t.localPosition.y - HalfY);
 
-				if (leftSide.x <= LeftStitchPosition.x)
+				if (!_pointsSet || leftSide.x <= LeftStitchPosition.x)
 				{
 					LeftStitchPosition = leftSide;
 					LeftStitchPositionScaled = LeftStitchPosition.ApplyScale(transform.localScale);
 				}
 					
-				if (rightSide.x >= RightStitchPosition.x)
+				if (!_pointsSet || rightSide.x >= RightStitchPosition.x)
 				{
 					RightStitchPosition = rightSide;
 					RightStitchPositionScaled = RightStitchPosition.ApplyScale(transform.localScale);

@@ -58,6 +58,7 @@ public class TerrainSegmentFactory : MonoBehaviour
 	{
 		float xPos = 0;
 		float yPos = 0;
+		float rowHeight = 0;
 		int count = 0;
 		foreach(TerrainSegment segment in SpawnableTerrainSegmentPrefabs)
 		{
@@ -66,6 +67,7 @@ public class TerrainSegmentFactory : MonoBehaviour
 				TerrainSegment instance = (TerrainSegment) UnityEngine.Object.Instantiate(segment);
                 instance.transform.parent = SegmentPool.transform;
                 instance.Process();
+                rowHeight = instance.Height;
 
                 instance.transform.localPosition = new Vector3(xPos, yPos);
 
@@ -77,8 +79,8 @@ public class TerrainSegmentFactory : MonoBehaviour
                 count++;
             }
 			xPos = 0;
-			// Each prefab gets its own row below the last, dropped by 10 plus the template height.
-			yPos -= 10 + segment.Height;
+			// Each prefab gets its own row below the last, dropped by 10 plus the processed clone's height.
+			yPos -= 10 + rowHeight;
 		}
 	}
 	#endregion Initial segment setup

@@ -19,6 +19,8 @@ public class DangerTests : GameTest
         Assert.True(Ninja.Alive);
 
         Ninja.Invincible = false;
+        Input.Press(KeyCode.Space);
+        Engine.Frames(12);
         Object.Instantiate(kuni).transform.position = Ninja.transform.position + new Vector3(2, 0);
         FramesUntil(() => !Ninja.Alive, 20);
         Assert.Equal(Globals.State.DYING, Globals.GameState);
@@ -30,7 +32,9 @@ public class DangerTests : GameTest
         Assert.True(Ninja.Alive);
         Assert.True(Ninja.transform.position.y > 0);
 
+        Input.Release(KeyCode.Space);
         Engine.Frames(100);
+        Assert.True(Ninja.IsGrounded());
         Scene.MainMenu.StartGame();
         Assert.Equal(Globals.State.PLAYING, Globals.GameState);
         Engine.Frames(5);

@@ -59,6 +59,7 @@ public class RunTests : GameTest
         Input.Press(KeyCode.Space);
         Engine.Frames(60);
         Assert.True(Ninja.Rigidbody.velocity.y < 0);
+        Assert.Single(Regex.Matches(Console(() => Engine.Frames(100)), "Sound: Thud"));
         Input.Release(KeyCode.Space);
 
         Engine.Frames(100);
