@@ -73,7 +73,7 @@ public class EnemyMoveToPosition : PositionGizmo {
         {
             if (hit.collider != null && hit.collider.tag.Contains("Ground"))
             {
-                interception = (Vector3)hit.point;
+                interception = hit.point;
                 interception = interception - (direction * 0.1f);
                 Debug.Log("Interception");
                 return true;

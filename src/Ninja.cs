@@ -497,8 +497,7 @@ public class Ninja : FollowObject {
         list.AddRange(Physics2D.RaycastAll(transform.position, MyMathf2D.GetDirection(154.0f),_distanceToGround));
 
         bool hitDetected = false;
-        RaycastHit2D firstHit;
-        firstHit = new RaycastHit2D();
+        RaycastHit2D firstHit = new RaycastHit2D();
         foreach (RaycastHit2D hit in list)
         {
             if (hit.collider.gameObject.tag.Contains("Ground"))

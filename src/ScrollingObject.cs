@@ -50,9 +50,7 @@ public class ScrollingObject : MonoBehaviour
 
     public void MoveTowardsTarget()
     {
-        // The compound assignment already moves the object; writing it again to position has no
-        // further effect.
-        transform.position = transform.position += MovementDirection * (ScrollingSpeed * Time.deltaTime);
+        transform.position += MovementDirection * (ScrollingSpeed * Time.deltaTime);
         LastMovedDistance = ScrollingSpeed * Time.deltaTime;
         UpdateDistances();
     }

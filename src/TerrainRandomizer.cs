@@ -59,7 +59,7 @@ public class TerrainRandomizer : MonoBehaviour
 
             // Range(0, 100) yields 0 to 99, so with HideRate 30 the values 0 to 30 pass and about
             // 31% of objects are shown, not hidden.
-            if(ShouldHide <= (HideRate))
+            if(ShouldHide <= HideRate)
             {
                 o.gameObject.SetActive(true);
                 AtLeastOne = true;

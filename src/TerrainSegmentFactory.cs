@@ -64,7 +64,7 @@ public class TerrainSegmentFactory : MonoBehaviour
 		{
 			for(int index =0; index < NoOfClonesToCreate; index++)
 			{
-				TerrainSegment instance = (TerrainSegment) UnityEngine.Object.Instantiate(segment);
+				TerrainSegment instance = UnityEngine.Object.Instantiate(segment);
                 instance.transform.parent = SegmentPool.transform;
                 instance.Process();
                 rowHeight = instance.Height;
