@@ -10,7 +10,7 @@ public class SpikeDropAttack : Spawnable {
     public float FlipForce;
     protected Rigidbody2D _rigidBody;
     protected Collider2D _collider;
-    protected Vector3 _bottomLeft;
+    protected Vector3 _upperRightOffset;
 
     //Is this Rigidbody2D currently grounded ?
     public bool Grounded { get; set; }
@@ -18,9 +18,9 @@ public class SpikeDropAttack : Spawnable {
     public void Start () {
         _rigidBody = GetComponent<Rigidbody2D>();
         _collider = GetComponent<Collider2D>();
-        // Despite its name, this is the positive half-extent offset, so the flip force is applied
-        // at the upper-right corner of the bounds.
-        _bottomLeft = new Vector3(_collider.bounds.extents.x, _collider.bounds.extents.y, 0.0f);
+        // The positive half-extents, so the flip force is applied at the upper-right corner of the
+        // bounds.
+        _upperRightOffset = new Vector3(_collider.bounds.extents.x, _collider.bounds.extents.y, 0.0f);
     }
 
     /// <summary>
@@ -56,12 +56,12 @@ public class SpikeDropAttack : Spawnable {
                 if (transform.rotation.eulerAngles.z >= 170.0f && transform.rotation.eulerAngles.z <= 190.0f)
                 {
                     Debug.Log("Flipping Object");
-                    _rigidBody.AddForceAtPosition((new Vector2(0.0f, 1.0f) * FlipForce), transform.position + _bottomLeft);
+                    _rigidBody.AddForceAtPosition((new Vector2(0.0f, 1.0f) * FlipForce), transform.position + _upperRightOffset);
                 }
                 if (transform.rotation.eulerAngles.z <= -170.0f && transform.rotation.eulerAngles.z >= -190.0f)
                 {
                     Debug.Log("Flipping Object");
-                    _rigidBody.AddForceAtPosition((new Vector2(0.0f, 1.0f) * FlipForce), transform.position + _bottomLeft);
+                    _rigidBody.AddForceAtPosition((new Vector2(0.0f, 1.0f) * FlipForce), transform.position + _upperRightOffset);
                 }
             }
         }
